@@ -1,0 +1,53 @@
+using System.IO;
+using GameResources.Scripts.Game.Save;
+using GameResources.Scripts.Game.Score;
+using UnityEngine;
+
+namespace GameResources.Scripts.GameManager
+{
+    public class GameSave
+    {
+        /// <summary>
+        /// Requires a PlayerScore in the scene. Always records that the first launch is over.
+        /// </summary>
+        private Save CreateAndGetSave()
+        {
+            var score = Object.FindObjectOfType<PlayerScore>();
+            var save = new Save()
+            {
+                Score = score.GetBestScore(),
+                IsFirstLaunch = false
+            };
+            
+            return save;
+        }
+        
+        public void SaveGame()
+        {
+            var save = CreateAndGetSave();
+            // The whole file is overwritten with the JSON each time.
+            File.WriteAllText(Application.persistentDataPath + "/gamesave.save", JsonUtility.ToJson(save));
+        }
+
+        /// <summary>
+        /// Returns null when there is no file, or when JsonUtility rejects its contents with
+        /// ArgumentException.
+        /// </summary>
+        public Save LoadGame()
+        {
+            if (File.Exists(Application.persistentDataPath + "/gamesave.save"))
+            {
+                try
+                {
+                    var save = JsonUtility.FromJson<Save>(File.ReadAllText(Application.persistentDataPath + "/gamesave.save"));
+                    return save;
+                }
+                catch (System.ArgumentException)
+                {
+                    return null;
+                }
+            }
+            return null;
+        }
+    }
+}
