@@ -5,7 +5,7 @@ using GameResources.Scripts.Game.Pause;
 using GameResources.Scripts.Game.Score;
 using GameResources.Scripts.GameCharacter.Quotes;
 using GameResources.Scripts.GameCharacter.ScriptableObjects;
-using GameResources.Scripts.GameManager;
+using GameResources.Scripts.Game.Save;
 using GameResources.Scripts.Localization;
 using GameResources.Scripts.Prize;
 using GameResources.Scripts.Tutorial;

@@ -3,7 +3,7 @@ using GameResources.Scripts.Game.Save;
 using GameResources.Scripts.Game.Score;
 using UnityEngine;
 
-namespace GameResources.Scripts.GameManager
+namespace GameResources.Scripts.Game.Save
 {
     public class GameSave
     {

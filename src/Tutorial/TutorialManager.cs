@@ -94,12 +94,12 @@ namespace GameResources.Scripts.Tutorial
         }
 
         /// <summary>
-        /// A good tap moves on from step 1, and an empty tap ends step 2. Every other combination
-        /// is ignored, including all taps after Finished.
+        /// A negative tap (the grumbler of step 1) moves on from step 1, and an empty tap ends
+        /// step 2. Every other combination is ignored, including all taps after Finished.
         /// </summary>
         private void TapEventHandler(TapType tapType)
         {
-            if (tapType == TapType.Good && _tutorialStep == TutorialSteps.Step1)
+            if (tapType == TapType.Negative && _tutorialStep == TutorialSteps.Step1)
             {
                 RunSecondStep();
             }

@@ -1,0 +1,9 @@
+namespace GameResources.Scripts.Unit.Visitor
+{
+    public enum VisitorState
+    {
+        Drinking,
+        Saying,
+        GettingHit
+    }
+}
