@@ -105,8 +105,10 @@ namespace Example
                 Add<SpriteRenderer>("Quote", visitor.PositiveArea);
                 visitor.NegativeArea = Make("NegativeArea", visitor.gameObject);
                 Add<SpriteRenderer>("Quote", visitor.NegativeArea);
-                visitor.Appearance = Animate(visitor.gameObject, "Appear", 0.5f, "StartActivity");
-                Animate(visitor.gameObject, "Disappear", 0.5f);
+                // A visitor stays gone from its Disappear state until it appears again.
+                visitor.Appearance = visitor.gameObject.AddComponent<Animator>();
+                visitor.Appearance.AddState("Appear", 0.5f, "StartActivity", Changer("Appear"), Changer("Disappear", AnimEntry.OnEnter));
+                visitor.Appearance.AddState("Disappear", 0.5f);
                 visitor.ScoreNumberShowManager = Add<ScoreNumberShowManager>("ScorePopups", visitor.gameObject);
                 visitor.ScoreNumberShowManager.NumAnimation = popup.gameObject;
                 visitor.ExplosionEffectManager = Add<ExplosionEffectManager>("Explosion", visitor.gameObject);

@@ -84,7 +84,7 @@ namespace Example
                         shown.Add("sprite " + sprite.sprite.name);
                         break;
                     case Visitor visitor when visitor.Character != null:
-                        shown.Add("character " + visitor.Character.Name);
+                        shown.Add("character " + visitor.Character.Name + (visitor.Appearance.GetBool("Disappear") ? " (gone)" : ""));
                         break;
                     case SkeletonPlayer skeleton:
                         var entries = new[] {0, 1}.Select(skeleton.AnimationState.GetCurrent).Where(e => e != null);

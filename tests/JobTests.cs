@@ -1,0 +1,202 @@
+using System.IO;
+using System.Linq;
+using GameResources.Scripts.Ads;
+using GameResources.Scripts.Game;
+using GameResources.Scripts.Tutorial;
+using GameResources.Scripts.Unit.Boss;
+using GameResources.Scripts.Unit.Player;
+using Spine.Unity;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using static Tests.GameScene;
+
+namespace Tests
+{
+    /// <summary>
+    /// One test a job of shared/JOBS.md, played through the example's scene.
+    /// </summary>
+    public class JobTests
+    {
+        private static bool Playing(string path) => Find(path).GetComponent<AudioSource>().isPlaying;
+
+        [Fact]
+        public void J01_SplashShowsEachStepThenOpensTheMenu()
+        {
+            using var game = new GameScene();
+            var image = Find("Canvas/Splash/SplashImage").GetComponent<Image>();
+            Assert.Same(Resources.Load<Sprite>("Localization/SplashScreens/English/logo"), image.sprite);
+            game.Wait(2);
+            Assert.Same(Resources.Load<Sprite>("Localization/SplashScreens/English/warning"), image.sprite);
+            Assert.False(Find("Canvas/MenuPanel").activeSelf);
+            game.Wait(2.1);
+            Assert.True(Find("Canvas/MenuPanel").activeSelf);
+            Assert.False(Find("Canvas/Splash").activeSelf);
+        }
+
+        [Fact]
+        public void J02_RussianSystemLanguageLocalizesTextsAndSprites()
+        {
+            using var game = new GameScene(culture: "ru-RU");
+            Assert.Same(Resources.Load<Sprite>("Localization/SplashScreens/Russian/logo"), Find("Canvas/Splash/SplashImage").GetComponent<Image>().sprite);
+            game.Wait(4.1);
+            Assert.Equal("Играть", Text("Canvas/MenuPanel/Play"));
+            Assert.Equal("Лучший счёт: 0", Text("Canvas/MenuPanel/BestScore"));
+            Assert.Same(Resources.Load<Sprite>("Localization/Sprites/UiSprites/Russian/title"), Find("Canvas/MenuPanel/Title").GetComponent<SpriteRenderer>().sprite);
+            Assert.Same(Resources.Load<Sprite>("Localization/Sprites/Hero/Russian/mamaev"), Get<Hero>().Bubble.sprite);
+            Assert.All(Visitor(1).Character._quotes, q => Assert.StartsWith("ru_", q.Sprite.name));
+        }
+
+        [Fact]
+        public void J03_SaveGivesBestScoreAndIsWrittenAtGameOver()
+        {
+            using var game = new GameScene(Returning);
+            Assert.False(Get<GameManager>().IsFirstLaunch);
+            game.Play();
+            game.HitGrumblers(100);
+            game.Wait(40);
+            Assert.Equal("{\"Score\":100,\"IsFirstLaunch\":false}", File.ReadAllText(game.SaveFile));
+        }
+
+        [Fact]
+        public void J04_VisitorsGetDistinctCharactersAndNewOnesAfterTheMenu()
+        {
+            using var game = new GameScene(Returning);
+            var visitors = Enumerable.Range(1, 4).Select(Visitor).ToList();
+            Assert.Equal(4, visitors.Select(v => v.Character.Name).Distinct().Count());
+            Assert.All(visitors, v => Assert.Same(v.Character.SkeletonDataAsset, v.SkeletonGraphic.skeletonDataAsset));
+            var skeleton = visitors[0].SkeletonGraphic;
+            game.Play();
+            game.Wait(40);
+            game.Click("Menu");
+            game.Wait(0.1);
+            Assert.True(skeleton == null);
+            game.Click("Play");
+            Assert.Equal(4, visitors.Select(v => v.Character.Name).Distinct().Count());
+            Assert.All(visitors, v => Assert.Same(v.Character.SkeletonDataAsset, v.GetComponent<SkeletonGraphic>().skeletonDataAsset));
+        }
+
+        [Fact]
+        public void J05_PlayBringsTheVisitorsAndStartsTheBar()
+        {
+            using var game = new GameScene(Returning);
+            game.Wait(10);
+            Assert.Equal(1f, Anger);
+            Assert.False(SceneHost.Click("Visitor1"));
+            game.Click("Play");
+            game.Wait(0.6);
+            Assert.True(SceneHost.Click("Visitor1"));
+            game.WaitForQuote();
+            Assert.True(Anger < 1);
+        }
+
+        [Fact]
+        public void J06_TutorialLeadsThroughBothStepsWithoutScoring()
+        {
+            using var game = new GameScene();
+            game.Play();
+            Assert.True(Find("Canvas/TutorialPanel").activeSelf);
+            Assert.Equal(2, game.WaitForQuote());
+            Assert.DoesNotContain(new[] {1, 3, 4}, id => SceneHost.Click("Visitor" + id));
+            game.Click("Visitor2");
+            game.Wait(1.2);
+            Assert.Equal(3, game.WaitForQuote("PositiveArea"));
+            Assert.False(SceneHost.Click("Visitor2"));
+            game.Click("Visitor1");
+            game.Wait(0.9);
+            Assert.False(Find("Canvas/TutorialPanel").activeSelf);
+            Assert.False(TutorialManager.TutorialRunning);
+            Assert.Equal(0, Score);
+            Assert.Equal(1f, Anger);
+        }
+
+        [Fact]
+        public void J07_VisitorsTalkForSayTimeAndTheFirstQuoteIsNegative()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            while (!Enumerable.Range(1, 4).Any(i => Says(i, "NegativeArea") || Says(i, "PositiveArea")))
+            {
+                SceneHost.Frame();
+            }
+            Assert.Contains(Enumerable.Range(1, 4), i => Says(i, "NegativeArea"));
+            var id = game.WaitForQuote();
+            var visitor = Visitor(id);
+            Assert.Equal("tell", visitor.SkeletonGraphic.AnimationState.GetCurrent(0).Animation.Name);
+            game.Wait(1.85);
+            Assert.False(visitor.NegativeArea.activeSelf);
+            Assert.Equal("drink", visitor.SkeletonGraphic.AnimationState.GetCurrent(0).Animation.Name);
+        }
+
+        [Fact]
+        public void J08_HittingAGrumblerScoresAndTheHeroComesBack()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            var id = game.WaitForQuote();
+            game.Click("Visitor" + id);
+            game.Wait(0.1);
+            Assert.True(Find("Canvas/Bar/Hero/Attacker").activeSelf);
+            game.Wait(0.7);
+            Assert.Equal(100, Score);
+            Assert.Equal("+100", Text("Canvas/Bar/VisitorsPanel/Visitor" + id + "/ScorePopups/ScorePopup"));
+            Assert.Contains("Explosion", Find("Canvas/Bar/VisitorsPanel/Visitor" + id + "/Explosion/Blast").GetComponent<Animator>().Playing);
+            game.Wait(0.5);
+            Assert.False(Find("Canvas/Bar/Hero/Attacker").activeSelf);
+        }
+
+        [Fact]
+        public void J09_EmptyBarEndsTheGame()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.Wait(40);
+            Assert.Equal(0f, Anger);
+            Assert.True(Find("Canvas/GameOverPanel").activeSelf);
+            Assert.True(Playing("Audio/GameOverMusic"));
+            Assert.All(Enumerable.Range(1, 4), i => Assert.False(Visitor(i).NegativeArea.activeSelf || Visitor(i).PositiveArea.activeSelf));
+            Assert.True(File.Exists(game.SaveFile));
+        }
+
+        [Fact]
+        public void J10_ANewRecordSwitchesTheLabelAndCelebrates()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.Wait(0.1);
+            Assert.Equal("Score: 0", Text("Canvas/GamePanel/GameScore"));
+            game.HitGrumblers(100);
+            Assert.Equal("New record: 100", Text("Canvas/GamePanel/GameScore"));
+            Assert.Equal("Best score: 100", Text("Canvas/MenuPanel/BestScore"));
+            Assert.True(Playing("Canvas/GamePanel/GameScore/CelebrationSound"));
+        }
+
+        [Fact]
+        public void J11_TheBossComesAtItsScoreAndDiesAfterItsHits()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.HitGrumblers(500);
+            Assert.True(Find("Canvas/BossMessage").activeSelf);
+            Assert.True(Visitor(1).Appearance.GetBool("Disappear"));
+            var boss = Find("Canvas/Bar/Boss").GetComponent<SkeletonGraphic>();
+            game.Wait(2.5);
+            Assert.False(Find("Canvas/BossMessage").activeSelf);
+            Assert.Equal("fight", boss.AnimationState.GetCurrent(0).Animation.Name);
+            var attacker = Get<Hero>().AttackController;
+            foreach (var flipped in new[] {false, true, false})
+            {
+                game.Click("BossButton");
+                game.Wait(0.1);
+                Assert.Equal(flipped, attacker.SkeletonGraphic.Skeleton.FlipX);
+                game.Wait(1.1);
+            }
+            Assert.Equal(800, Score);
+            Assert.Equal("die", boss.AnimationState.GetCurrent(0).Animation.Name);
+            game.Wait(1);
+            Assert.True(boss == null);
+            Assert.False(Get<BossController>().BossButton.interactable);
+        }
+    }
+}
