@@ -2,6 +2,8 @@ using System.IO;
 using System.Linq;
 using GameResources.Scripts.Ads;
 using GameResources.Scripts.Game;
+using GameResources.Scripts.GameCharacter.Quotes;
+using GameResources.Scripts.UI;
 using GameResources.Scripts.Tutorial;
 using GameResources.Scripts.Unit.Boss;
 using GameResources.Scripts.Unit.Player;
@@ -197,6 +199,145 @@ namespace Tests
             game.Wait(1);
             Assert.True(boss == null);
             Assert.False(Get<BossController>().BossButton.interactable);
+        }
+
+        [Fact]
+        public void J12_AfterTheBossTheDanceIsInterruptedAndTheInterrupterGivesThePrize()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.DefeatBoss();
+            game.Wait(1);
+            Assert.True(Playing("Canvas/Bar/Stripteaser/StripMusic"));
+            Assert.False(Playing("Audio/GameMusic"));
+            var anger = Anger;
+            game.Wait(3.6);
+            Assert.Equal(anger, Anger);
+            var bubble = Find("Canvas/Bar/Stripteaser/DanceBubble").GetComponent<Image>();
+            Assert.True(bubble.enabled);
+            var interrupter = game.Log.Split('\n').Select(l => l.Split(" visitor has interrupted dance")).Single(p => p.Length == 2)[0];
+            Assert.Contains(bubble.sprite, Visitor(int.Parse(interrupter)).Character._quotes.Where(q => q.QuoteType == QuoteType.Negative).Select(q => q.Sprite));
+            game.Wait(2);
+            Assert.False(bubble.enabled);
+            Assert.True(Get<Hero>().Bubble.enabled);
+            Assert.DoesNotContain(Enumerable.Range(1, 4), i => Says(i, "NegativeArea") || Says(i, "PositiveArea"));
+            game.Click("Visitor" + interrupter);
+            game.Wait(1.2);
+            Assert.True(Find("Canvas/PrizePanel").activeSelf);
+            Assert.True(Playing("Canvas/PrizePanel/PrizeSound"));
+            game.Wait(2);
+            Assert.False(Get<Hero>().Bubble.enabled);
+        }
+
+        [Fact]
+        public void J13_PauseFreezesTheBarTalkAndAnimations()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.Wait(1);
+            game.Click("Pause");
+            Assert.True(Find("Canvas/PauseTheme").activeSelf);
+            var anger = Anger;
+            var drink = Find("Canvas/Bar/Hero/Sitting").GetComponent<SkeletonGraphic>().AnimationState.GetCurrent(0);
+            var time = drink.TrackTime;
+            var said = Enumerable.Range(1, 4).Select(i => Says(i, "NegativeArea") || Says(i, "PositiveArea")).ToList();
+            game.Wait(5);
+            Assert.Equal(anger, Anger);
+            Assert.Equal(time, drink.TrackTime);
+            Assert.Equal(said, Enumerable.Range(1, 4).Select(i => Says(i, "NegativeArea") || Says(i, "PositiveArea")));
+            game.Click("UnPause");
+            Assert.False(Find("Canvas/PauseTheme").activeSelf);
+            game.Wait(3);
+            Assert.True(Anger < anger);
+            Assert.True(drink.TrackTime > time);
+        }
+
+        [Fact]
+        public void J14_TheAdContinuesTheGameOnceWithNewCharacters()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.Wait(40);
+            Assert.True(Find("Canvas/GameOverPanel/Ad").activeSelf);
+            var skeleton = Visitor(1).SkeletonGraphic;
+            game.Click("Ad");
+            Assert.Contains("Ad shown: rewardedVideo", game.Log);
+            Assert.False(Find("Canvas/GameOverPanel").activeSelf);
+            Assert.True(Find("Canvas/PauseTheme").activeSelf);
+            game.Wait(1);
+            Assert.True(skeleton == null);
+            Assert.NotNull(Visitor(1).SkeletonGraphic);
+            Assert.Equal(1f, Anger);
+            game.Click("UnPause");
+            game.Wait(60);
+            Assert.True(Find("Canvas/GameOverPanel").activeSelf);
+            Assert.False(Find("Canvas/GameOverPanel/Ad").activeSelf);
+        }
+
+        [Fact]
+        public void J15_TheMenuButtonResetsTheGameAndPlayStartsANewOne()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.HitGrumblers(100);
+            game.Wait(40);
+            game.Click("Menu");
+            Assert.True(Find("Canvas/MenuPanel").activeSelf);
+            Assert.False(Find("Canvas/GamePanel").activeSelf);
+            Assert.Equal(0, Score);
+            Assert.Equal("Score: 0", Text("Canvas/GamePanel/GameScore"));
+            Assert.False(Get<UnityAds>().IsRewardedAdShowed());
+            game.Wait(5);
+            Assert.Equal(1f, Anger);
+            game.Click("Play");
+            game.Wait(0.6);
+            Assert.True(Get<HealthBar>().IsPaused() == false);
+            Assert.Equal(100, int.Parse(Text("Canvas/MenuPanel/BestScore").Split(": ")[1]));
+            game.HitGrumblers(100);
+            Assert.Equal("Score: 100", Text("Canvas/GamePanel/GameScore"));
+        }
+
+        [Fact]
+        public void J16_PrivacyHandsThePolicyUrlToThePlatform()
+        {
+            using var game = new GameScene();
+            game.Wait(4.1);
+            game.Click("Privacy");
+            Assert.Contains("OpenURL: http://studio.example/privacy-policy/", game.Log);
+        }
+
+        [Fact]
+        public void J17_MusicAndRandomSoundsPlay()
+        {
+            using var game = new GameScene(Returning);
+            Assert.True(Playing("Audio/GameMusic"));
+            game.Wait(0.8);
+            Assert.Contains(Find("Canvas/Bar/Hero/SwallowSound").GetComponent<AudioSource>().clip.name, new[] {"swallow_1", "swallow_2"});
+            Assert.True(Playing("Canvas/Bar/Hero/SwallowSound"));
+            game.Play();
+            game.Click("Visitor" + game.WaitForQuote());
+            game.Wait(0.55);
+            Assert.True(Playing("Canvas/Bar/Hero/WhooshSound") && Playing("Canvas/Bar/Hero/HitSound"));
+            Assert.True(Find("Canvas/Bar/VisitorsPanel").GetComponentsInChildren<AudioSource>().Any(a => a.isPlaying && a.clip.name.StartsWith("explosion_")));
+            game.Wait(40);
+            Assert.True(Playing("Audio/GameOverMusic"));
+            Assert.False(Playing("Audio/GameMusic"));
+        }
+
+        [Fact]
+        public void J18_BoolChangerLetsABlinkPlayAgain()
+        {
+            using var game = new GameScene(Returning);
+            var blink = Find("Canvas/Bar/PositiveBlink").GetComponent<Animator>();
+            game.Play();
+            for (var hit = 0; hit < 2; hit++)
+            {
+                game.Click("Visitor" + game.WaitForQuote());
+                game.Wait(0.8);
+                Assert.Contains("Blink", blink.Playing);
+                game.Wait(0.5);
+                Assert.False(blink.GetBool("Blink"));
+            }
         }
     }
 }
