@@ -191,7 +191,7 @@ namespace Example
             splashScreen.SplashScreens = new List<SplashScreen>
             {
                 new SplashScreen {DefKey = "logo", KeyFor4And3Screen = "logo_4x3", Duration = 2},
-                new SplashScreen {DefKey = "warning", Duration = 2}
+                new SplashScreen {DefKey = "warning", KeyFor4And3Screen = "", Duration = 2}
             };
 
             Add<SpriteRenderer>("Title", menuPanel).gameObject.AddComponent<LocalizedSprite>().Key = "title";

@@ -318,7 +318,7 @@ namespace Tests
             game.Click("Visitor" + game.WaitForQuote());
             game.Wait(0.55);
             Assert.True(Playing("Canvas/Bar/Hero/WhooshSound") && Playing("Canvas/Bar/Hero/HitSound"));
-            Assert.True(Find("Canvas/Bar/VisitorsPanel").GetComponentsInChildren<AudioSource>().Any(a => a.isPlaying && a.clip.name.StartsWith("explosion_")));
+            Assert.Contains(Find("Canvas/Bar/VisitorsPanel").GetComponentsInChildren<AudioSource>(), a => a.isPlaying && a.clip.name.StartsWith("explosion_"));
             game.Wait(40);
             Assert.True(Playing("Audio/GameOverMusic"));
             Assert.False(Playing("Audio/GameMusic"));
