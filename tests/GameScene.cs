@@ -161,9 +161,8 @@ namespace Tests
         public void Dispose()
         {
             Console.SetOut(_console);
-            var errors = SceneHost.Errors.ToList();
             SceneHost.Unload();
-            Assert.Empty(errors);
+            Assert.DoesNotContain("Error: ", Log);
         }
     }
 }

@@ -33,11 +33,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name;
-        }
-
         private static bool IsNull(Object obj)
         {
             return obj is null || obj.Destroyed;

@@ -17,11 +17,6 @@ namespace UnityEngine.SceneManagement
         /// </summary>
         public const double FrameTime = 1.0 / 60;
 
-        /// <summary>
-        /// Exceptions thrown by the scripts; like Unity, the host logs them and goes on.
-        /// </summary>
-        public static readonly List<string> Errors = new List<string>();
-
         internal static int ScreenWidth = 1920;
         internal static int ScreenHeight = 1080;
 
@@ -86,7 +81,6 @@ namespace UnityEngine.SceneManagement
             _components.Clear();
             _toDestroy.Clear();
             _coroutines.Clear();
-            Errors.Clear();
         }
 
         public static void Frame()
@@ -402,9 +396,11 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        internal static void Report(Exception e, Object source, string where)
+        /// <summary>
+        /// Like Unity, the host logs an exception that a script throws and goes on.
+        /// </summary>
+        private static void Report(Exception e, Object source, string where)
         {
-            Errors.Add(e.ToString());
             Debug.LogError(e.GetType().Name + " in " + source?.name + " " + where + ": " + e.Message);
         }
     }

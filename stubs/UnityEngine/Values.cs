@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public override bool Equals(object other) => other is Vector2 v && this == v;
         public override int GetHashCode() => (x, y).GetHashCode();
-        public override string ToString() => "(" + x + ", " + y + ")";
     }
 
     public struct Vector3
@@ -103,8 +102,6 @@ namespace UnityEngine
         internal static double Clock;
 
         public static float deltaTime { get; private set; }
-
-        public static float time => (float) Clock;
 
         public static int frameCount { get; private set; }
 
