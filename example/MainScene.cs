@@ -206,13 +206,10 @@ namespace Example
             Listen(privacy.gameObject, privacy.OpenPrivatePolicyUrl);
             var scoreShowers = new List<ScoreShower> {Score<BestScoreShower>("BestScore", menuPanel, "best_score")};
 
-            var gameScore = Score<GameCurrentScoreShower>("GameScore", gamePanel, null);
+            var gameScore = Score<GameCurrentScoreShower>("GameScore", gamePanel, "score", "record");
             gameScore.GameManager = gameManager;
             gameScore.CelebrationAnimator = Animate(gameScore.gameObject, "celebrate", 1);
             gameScore.CelebrationAudio = Sound("CelebrationSound", gameScore.gameObject, 2);
-            var gameScoreLocalizator = gameScore.gameObject.AddComponent<GameScoreInfoLocalizator>();
-            gameScoreLocalizator.Key = "score";
-            gameScoreLocalizator.RecordKey = "record";
             scoreShowers.Add(gameScore);
             pauseManager.PauseTheme = pauseTheme;
             Label("Text", pauseTheme, "paused");
@@ -306,7 +303,7 @@ namespace Example
 
         private static Animator Animate(GameObject gameObject, string boolName, float length, string animationEvent = null, AnimEntry entry = AnimEntry.OnExit)
         {
-            var animator = gameObject.GetComponent<Animator>() ?? gameObject.AddComponent<Animator>();
+            var animator = gameObject.AddComponent<Animator>();
             animator.AddState(boolName, length, animationEvent, Changer(boolName, entry));
             return animator;
         }
@@ -334,14 +331,25 @@ namespace Example
             return text;
         }
 
-        private static T Score<T>(string name, GameObject parent, string key) where T : ScoreShower
+        /// <summary>
+        /// A score label; with a record key its localizator also gives the record caption.
+        /// </summary>
+        private static T Score<T>(string name, GameObject parent, string key, string recordKey = null) where T : ScoreShower
         {
             var shower = Add<T>(name, parent);
             shower.Text = shower.gameObject.AddComponent<Text>();
-            if (!(shower is GameCurrentScoreShower))
+            ScoreInfoLocalizator localizator;
+            if (recordKey == null)
             {
-                shower.gameObject.AddComponent<ScoreInfoLocalizator>().Key = key;
+                localizator = shower.gameObject.AddComponent<ScoreInfoLocalizator>();
             }
+            else
+            {
+                var gameLocalizator = shower.gameObject.AddComponent<GameScoreInfoLocalizator>();
+                gameLocalizator.RecordKey = recordKey;
+                localizator = gameLocalizator;
+            }
+            localizator.Key = key;
             return shower;
         }
 

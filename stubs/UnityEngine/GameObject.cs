@@ -128,10 +128,5 @@ namespace UnityEngine
         {
             position += translation;
         }
-
-        internal override void Cloned()
-        {
-            Children.Clear();
-        }
     }
 }
