@@ -162,6 +162,7 @@ namespace Tests
         {
             Console.SetOut(_console);
             SceneHost.Unload();
+            Directory.Delete(Path.GetDirectoryName(SaveFile), true);
             Assert.DoesNotContain("Error: ", Log);
         }
     }
