@@ -291,7 +291,7 @@ namespace Tests
             Assert.Equal(1f, Anger);
             game.Click("Play");
             game.Wait(0.6);
-            Assert.True(Get<HealthBar>().IsPaused() == false);
+            Assert.False(Get<HealthBar>().IsPaused());
             Assert.Equal(100, int.Parse(Text("Canvas/MenuPanel/BestScore").Split(": ")[1]));
             game.HitGrumblers(100);
             Assert.Equal("Score: 100", Text("Canvas/GamePanel/GameScore"));

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using GameResources.Scripts.Ads;
 using GameResources.Scripts.Game;
 using GameResources.Scripts.Game.Save;
@@ -204,7 +206,7 @@ namespace Tests
         {
             using var game = new GameScene(Returning);
             var ads = Get<UnityAds>();
-            var results = new System.Collections.Generic.List<ShowResult>();
+            var results = new List<ShowResult>();
             ads.RewardedAdEvent += results.Add;
             Find("Canvas/GameOverPanel").SetActive(true);
             ads.ShowSkippableAd();
@@ -213,7 +215,7 @@ namespace Tests
             Assert.True(Find("Canvas/GameOverPanel").activeSelf);
             foreach (var result in new[] {ShowResult.Skipped, ShowResult.Failed})
             {
-                typeof(UnityAds).GetField("_currentAdType", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(ads, "rewardedVideo");
+                typeof(UnityAds).GetField("_currentAdType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ads, "rewardedVideo");
                 ads.AdCallbackHandler(result);
                 Assert.Equal(result == ShowResult.Failed, Find("Canvas/AdFailedPanel").activeSelf);
             }
