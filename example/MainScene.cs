@@ -70,7 +70,6 @@ namespace Example
             tap.gameObject.tag = "Tap";
             Set(tap, "_healthReduceValueDivider", 1.2f);
             Set(tap, "_healthReduceValueMultiplier", 1.2f);
-            Set(tap, "_emptyTapHealthBar", -2f);
             tap.PlayerScore = playerScore;
             tap.HealthBar = healthBar;
             var scoreManager = Add<ScoreManager>("ScoreManager", managers);
@@ -229,7 +228,11 @@ namespace Example
             scoreShowers.Add(Score<CurrentScoreShower>("Score", gameOverPanel, "score"));
             scoreShowers.Add(Score<BestScoreShower>("BestScore", gameOverPanel, "best_score"));
             scoreManager.ScoreShowers = scoreShowers.ToArray();
-            gameOver.AdButton = Listen(Label("Ad", gameOverPanel, "continue").gameObject, () => unityAds.ShowNonSkippableAd(false)).gameObject;
+            gameOver.AdButton = Listen(Label("Ad", gameOverPanel, "continue").gameObject, () =>
+            {
+                unityAds.ShowNonSkippableAd(false);
+                audioManager.StopGameOverMusic();
+            }).gameObject;
             Listen(Label("Menu", gameOverPanel, "menu").gameObject, () =>
             {
                 playerScore.SetScore(0);

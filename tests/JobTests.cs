@@ -268,6 +268,7 @@ namespace Tests
             Assert.True(skeleton == null);
             Assert.NotNull(Visitor(1).SkeletonGraphic);
             Assert.Equal(1f, Anger);
+            Assert.True(Playing("Audio/GameMusic") && !Playing("Audio/GameOverMusic"));
             game.Click("UnPause");
             game.Wait(60);
             Assert.True(Find("Canvas/GameOverPanel").activeSelf);

@@ -95,7 +95,7 @@ namespace Tests
             tap.PositiveTap();
             Assert.Equal((0, 0.95f), (Score, Anger));
             tap.EmptyTap();
-            Assert.Equal((10, 0.93f), (Score, Anger));
+            Assert.Equal((10, 0.97f), (Score, Anger));
             tap.NegativeTap();
             Assert.Equal((110, 1f), (Score, Anger));
         }
