@@ -180,6 +180,11 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             gameObject.activeSelf = value;
+            RefreshBelow(gameObject);
+        }
+
+        private static void RefreshBelow(GameObject gameObject)
+        {
             foreach (var behaviour in Below(gameObject).SelectMany(o => o.Components).OfType<Behaviour>().ToList())
             {
                 Refresh(behaviour);
@@ -332,10 +337,7 @@ namespace UnityEngine.SceneManagement
                 }
             }
             copy.transform.SetParent(parent);
-            foreach (var behaviour in Below(copy).SelectMany(o => o.Components).OfType<Behaviour>().ToList())
-            {
-                Refresh(behaviour);
-            }
+            RefreshBelow(copy);
             return copy;
         }
 
