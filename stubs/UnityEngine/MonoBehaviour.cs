@@ -1,5 +1,6 @@
 // Stand-in for Unity's Behaviour, MonoBehaviour and coroutines (the Unity engine can't be had here).
-// SceneHost sends the messages (Awake, OnEnable, Start, Update, OnDisable) and runs the coroutines.
+// SceneHost sends the messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) and runs the
+// coroutines.
 using System.Collections;
 using UnityEngine.SceneManagement;
 

@@ -71,8 +71,15 @@ namespace UnityEngine.SceneManagement
             Frame();
         }
 
+        /// <summary>
+        /// Sends OnDestroy to every behaviour that was awakened, then destroys the whole scene.
+        /// </summary>
         public static void Unload()
         {
+            foreach (var behaviour in _components.OfType<Behaviour>().Where(b => b.Awoken).ToList())
+            {
+                Send(behaviour, "OnDestroy");
+            }
             foreach (var obj in _objects.Concat<Object>(_components))
             {
                 obj.Destroyed = true;
@@ -302,6 +309,10 @@ namespace UnityEngine.SceneManagement
                         behaviour.Live = false;
                         Send(behaviour, "OnDisable");
                         StopCoroutines(behaviour);
+                    }
+                    foreach (var behaviour in components.OfType<Behaviour>().Where(b => b.Awoken))
+                    {
+                        Send(behaviour, "OnDestroy");
                     }
                     foreach (var component in components)
                     {
