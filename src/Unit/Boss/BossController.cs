@@ -268,6 +268,10 @@ namespace GameResources.Scripts.Unit.Boss
         /// </summary>
         private void Die(TrackEntry trackEntry)
         {
+            if (trackEntry.Animation.Name != DieAnimation)
+            {
+                return;
+            }
             BossModel.AnimationState.Event -= SpineEventHandler;
             BossModel.AnimationState.Complete -= Die;
             _deadBosses.Add(_currentBoss.Name);
@@ -342,7 +346,7 @@ namespace GameResources.Scripts.Unit.Boss
         }
 
         /// <summary>
-        /// Die is attached to Complete and detaches itself when it runs.
+        /// Die is attached to Complete and detaches itself when the die animation completes.
         /// </summary>
         private void PlayDieAnimation()
         {
@@ -357,8 +361,8 @@ namespace GameResources.Scripts.Unit.Boss
         
         /// <summary>
         /// Take-damage plays on track 1 over the fight loop on track 0, so the fight keeps running
-        /// underneath. Each call adds one ClearTakeDamageTrack subscription, and each run of that
-        /// handler removes one.
+        /// underneath. Each call adds one ClearTakeDamageTrack subscription, and each completion on
+        /// track 1 removes one.
         /// </summary>
         private void PlayTakeDamageAnimation()
         {
@@ -368,6 +372,10 @@ namespace GameResources.Scripts.Unit.Boss
 
         private void ClearTakeDamageTrack(TrackEntry trackEntry)
         {
+            if (trackEntry.TrackIndex != 1)
+            {
+                return;
+            }
             BossModel.AnimationState.ClearTrack(1);
             BossModel.AnimationState.Complete -= ClearTakeDamageTrack;
         }
