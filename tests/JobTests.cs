@@ -281,7 +281,8 @@ namespace Tests
             using var game = new GameScene(Returning);
             game.Play();
             game.HitGrumblers(100);
-            game.Wait(40);
+            var grumbler = game.WaitForQuote();
+            Get<HealthBar>().TakeLife(100);
             game.Click("Menu");
             Assert.True(Find("Canvas/MenuPanel").activeSelf);
             Assert.False(Find("Canvas/GamePanel").activeSelf);
@@ -291,11 +292,13 @@ namespace Tests
             game.Wait(5);
             Assert.Equal(1f, Anger);
             game.Click("Play");
-            game.Wait(0.6);
+            game.Click("Visitor" + grumbler);
+            game.Wait(1.2);
             Assert.False(Get<HealthBar>().IsPaused());
             Assert.Equal(100, int.Parse(Text("Canvas/MenuPanel/BestScore").Split(": ")[1]));
-            game.HitGrumblers(100);
-            Assert.Equal("Score: 100", Text("Canvas/GamePanel/GameScore"));
+            Assert.Equal("Score: 10", Text("Canvas/GamePanel/GameScore"));
+            game.HitGrumblers(110);
+            Assert.Equal("New record: 110", Text("Canvas/GamePanel/GameScore"));
         }
 
         [Fact]

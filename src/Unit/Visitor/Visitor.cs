@@ -196,7 +196,8 @@ namespace GameResources.Scripts.Unit.Visitor
         }
 
         /// <summary>
-        /// Stopping the coroutine leaves _visitorState and _currentQuote as they were.
+        /// Stopping the coroutine leaves _visitorState as it was. The quote goes with its text
+        /// area, so a later hit scores as an empty tap.
         /// </summary>
         public void StopTalking()
         {
@@ -205,6 +206,8 @@ namespace GameResources.Scripts.Unit.Visitor
                 StopCoroutine(_talkCoroutine);
             }
 
+            _currentQuote = null;
+            SendQuoteTypeToGameManager(QuoteType.None);
             DisableTextAreas();
         }
 
@@ -339,6 +342,11 @@ namespace GameResources.Scripts.Unit.Visitor
 
         private void OnComplete(Spine.TrackEntry trackEntry)
         {
+            // The looping tell completes at each loop; it goes on while its quote is shown.
+            if (_visitorState == VisitorState.Saying && _currentQuote != null)
+            {
+                return;
+            }
             PlayDrinkAnimation();
         }
 
