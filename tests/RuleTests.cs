@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Example;
 using GameResources.Scripts.Ads;
 using GameResources.Scripts.Game;
 using GameResources.Scripts.Game.Save;
@@ -10,6 +11,7 @@ using GameResources.Scripts.Localization;
 using GameResources.Scripts.UI;
 using GameResources.Scripts.UI.ScoreUi;
 using GameResources.Scripts.Unit.Boss;
+using GameResources.Scripts.Unit.Stripteaser;
 using GameResources.Scripts.Unit.Visitor;
 using Spine.Unity;
 using UnityEngine;
@@ -294,6 +296,18 @@ namespace Tests
             game.Wait(1.2);
             Assert.NotNull(Find("Canvas/Bar/VisitorsPanel/Visitor1/ScorePopups").GetComponentInChildren<Text>());
             Assert.Null(Find("Canvas/Bar/VisitorsPanel/Visitor4/ScorePopups").GetComponentInChildren<Text>());
+        }
+
+        [Fact]
+        public void StaticEvents_KeepNoHandlerOfAnUnloadedScene()
+        {
+            using var game = new GameScene(Returning);
+            SceneHost.Load(MainScene.Build);
+            var handlers = new[] {typeof(StripteaserController), typeof(VisitorsManager)}
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                .SelectMany(f => (f.GetValue(null) as System.Delegate)?.GetInvocationList() ?? new System.Delegate[0]).ToList();
+            Assert.Equal(4, handlers.Count);
+            Assert.All(handlers, h => Assert.True((Object) h.Target != null));
         }
 
         [Fact]

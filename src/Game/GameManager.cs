@@ -85,8 +85,7 @@ namespace GameResources.Scripts.Game
 
             LoadAllGameCharacters();
 
-            // The static events get a new subscription on every Start, so a reloaded scene adds
-            // another handler.
+            // The static events outlive the scene, so OnDestroy removes these two handlers.
             VisitorsManager.StripDanceInterrupterFound += OnStripDanceInterrupterFoundDefined;
 
             StripteaserController.DanceStartedEvent += OnStripDanceStarted;
@@ -101,6 +100,12 @@ namespace GameResources.Scripts.Game
 
             // Caps rendering at 60 frames per second.
             Application.targetFrameRate = 60;
+        }
+
+        private void OnDestroy()
+        {
+            VisitorsManager.StripDanceInterrupterFound -= OnStripDanceInterrupterFoundDefined;
+            StripteaserController.DanceStartedEvent -= OnStripDanceStarted;
         }
 
         private void OnBossAppeared()

@@ -57,10 +57,14 @@ namespace GameResources.Scripts.Unit.Player
             SitController.SetDrinkAnimation();
             AttackController.HitFinish += HitFinishedEventHandler;
             AttackController.HitEvent += HitEventHandler;
-            // The dance event is static, so this subscription outlives scene objects unless it is
-            // removed.
+            // The dance event is static and outlives the scene, so OnDestroy removes this handler.
             StripteaserController.DanceAnimationCompleteEvent += ShowDispleasure;
             Localize();
+        }
+
+        private void OnDestroy()
+        {
+            StripteaserController.DanceAnimationCompleteEvent -= ShowDispleasure;
         }
 
         private void Update()

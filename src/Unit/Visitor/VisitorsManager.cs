@@ -48,6 +48,11 @@ namespace GameResources.Scripts.Unit.Visitor
             }
         }
 
+        private void OnDestroy()
+        {
+            StripteaserController.DanceAnimationCompleteEvent -= OnDanceComplete;
+        }
+
         private void FindVisitors()
         {
             _visitors = VisitorsPanel.transform.GetComponentsInChildren<Visitor>().ToList();
