@@ -204,6 +204,22 @@ namespace Tests
         }
 
         [Fact]
+        public void Boss_AFightThatTheMenuEndedLeavesTheNextContinueOutsideIt()
+        {
+            using var game = new GameScene(Returning);
+            game.Play();
+            game.HitGrumblers(500);
+            game.Wait(40);
+            game.Click("Menu");
+            game.Click("Play");
+            game.Wait(40);
+            game.Click("Ad");
+            game.Wait(1);
+            game.Click("UnPause");
+            game.WaitForQuote();
+        }
+
+        [Fact]
         public void Ads_RewardedResultsChangePanelsAndTheSkippableOneChangesNothing()
         {
             using var game = new GameScene(Returning);

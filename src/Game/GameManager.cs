@@ -124,6 +124,8 @@ namespace GameResources.Scripts.Game
         /// </summary>
         public void StartGame()
         {
+            // No boss fights at a start; one that the menu's reset removed never died.
+            _bossTime = false;
             if (_isFirstLaunch && !_tutorialShowed)
             {
                 // The anger bar is held while the tutorial plays.
@@ -215,7 +217,7 @@ namespace GameResources.Scripts.Game
             _unusedCharacters = _characters;
             foreach (var visitor in _visitors)
             {
-                if (_unusedCharacters.Count == 0) return;
+                if (_unusedCharacters.Count == 0) break;
                 var characterInd = Random.Range(0, _unusedCharacters.Count);
                 visitor.Character = _unusedCharacters[characterInd];
                 visitor.PlayDrinkAnimation();
