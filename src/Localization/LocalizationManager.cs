@@ -45,8 +45,8 @@ namespace GameResources.Scripts.Localization
         /// </summary>
         string GetLocalizedTextAssetPath()
         {
-            var texts = Path.Combine("Localization/Texts", CurrentLanguage.ToString());
-            var localizationDataPath = Path.Combine(texts, "LocalizationData");
+            var texts = Path.Combine(DravezaPaths.LocalizedTextsPath, CurrentLanguage.ToString());
+            var localizationDataPath = Path.Combine(texts, DravezaPaths.LocalizedTextsFileName);
             return localizationDataPath;
         }
 
@@ -90,7 +90,7 @@ namespace GameResources.Scripts.Localization
         void LoadUiSprites()
         {
             _localizationSprites = new Dictionary<string, Sprite>();
-            var uiSpritesPath = Path.Combine("Localization/Sprites/UiSprites", CurrentLanguage.ToString());
+            var uiSpritesPath = Path.Combine(DravezaPaths.LocalizedUiSpritesPath, CurrentLanguage.ToString());
             var sprites = Resources.LoadAll<Sprite>(uiSpritesPath);
             foreach (var sprite in sprites)
             {
@@ -101,7 +101,7 @@ namespace GameResources.Scripts.Localization
         void LoadSplashScreens()
         {
             _localizationSplashScreens = new Dictionary<string, Sprite>();
-            var splashScreensPath = Path.Combine("Localization/SplashScreens", CurrentLanguage.ToString());
+            var splashScreensPath = Path.Combine(DravezaPaths.LocalizedSplashScreensPath, CurrentLanguage.ToString());
             var splashScreens = Resources.LoadAll<Sprite>(splashScreensPath);
             foreach (var splashScreen in splashScreens)
             {
@@ -143,10 +143,10 @@ namespace GameResources.Scripts.Localization
         public List<Quote> GetLocalizedQuotes(string characterName)
         {
             var quotes = new List<Quote>();
-            var visitorQuotesPath = Path.Combine("Localization/Sprites/VisitorsQuotes", characterName);
+            var visitorQuotesPath = Path.Combine(DravezaPaths.LocalizedVisitorsQuotesPath, characterName);
             var localizedPath = Path.Combine(visitorQuotesPath, CurrentLanguage.ToString());
-            var negativePath = Path.Combine(localizedPath, "Negative");
-            var positivePath = Path.Combine(localizedPath, "Positive");
+            var negativePath = Path.Combine(localizedPath, DravezaPaths.NegativeQuoteDirName);
+            var positivePath = Path.Combine(localizedPath, DravezaPaths.PositiveQuoteDirName);
             var negativeSprites = Resources.LoadAll<Sprite>(negativePath).ToList();
             var positiveSprites = Resources.LoadAll<Sprite>(positivePath).ToList();
             foreach (var negativeSprite in negativeSprites)

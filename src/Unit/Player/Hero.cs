@@ -93,7 +93,7 @@ namespace GameResources.Scripts.Unit.Player
         {
             // Builds Localization/Sprites/Hero/<language>/mamaev. The language part is the enum
             // name of the current language.
-            var heroDir = System.IO.Path.Combine("Localization/Sprites", "Hero");
+            var heroDir = System.IO.Path.Combine(DravezaPaths.LocalizedSprites, "Hero");
             var languageDir = System.IO.Path.Combine(heroDir, LocalizationManager.Instance.CurrentLanguage.ToString());
             var spriteFileName = System.IO.Path.Combine(languageDir, "mamaev");
             return spriteFileName;
