@@ -13,13 +13,11 @@ namespace GameResources.Scripts.Game.Save
         private Save CreateAndGetSave()
         {
             var score = Object.FindObjectOfType<PlayerScore>();
-            var save = new Save()
+            return new Save
             {
                 Score = score.GetBestScore(),
                 IsFirstLaunch = false
             };
-            
-            return save;
         }
         
         public void SaveGame()
@@ -39,8 +37,7 @@ namespace GameResources.Scripts.Game.Save
             {
                 try
                 {
-                    var save = JsonUtility.FromJson<Save>(File.ReadAllText(Application.persistentDataPath + "/gamesave.save"));
-                    return save;
+                    return JsonUtility.FromJson<Save>(File.ReadAllText(Application.persistentDataPath + "/gamesave.save"));
                 }
                 catch (System.ArgumentException)
                 {

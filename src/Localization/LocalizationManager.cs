@@ -46,8 +46,7 @@ namespace GameResources.Scripts.Localization
         string GetLocalizedTextAssetPath()
         {
             var texts = Path.Combine(DravezaPaths.LocalizedTextsPath, CurrentLanguage.ToString());
-            var localizationDataPath = Path.Combine(texts, DravezaPaths.LocalizedTextsFileName);
-            return localizationDataPath;
+            return Path.Combine(texts, DravezaPaths.LocalizedTextsFileName);
         }
 
         /// <summary>
@@ -132,8 +131,7 @@ namespace GameResources.Scripts.Localization
 
         public Sprite LoadAndGetLocalizedSingleSprite(string path)
         {
-            var sprite = Resources.Load<Sprite>(path);
-            return sprite;
+            return Resources.Load<Sprite>(path);
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace GameResources.Scripts.Tutorial
         /// </summary>
         public static bool TutorialRunning;
 
-        private Dictionary<int, Unit.Visitor.Visitor> _visitorsMap;
+        private Dictionary<int, Visitor> _visitorsMap;
 
         private TutorialSteps _tutorialStep;
 
@@ -38,11 +38,11 @@ namespace GameResources.Scripts.Tutorial
         /// A repeated VisitorId replaces the earlier visitor in the map. The tap handler added here
         /// is removed only in EndTutorial.
         /// </summary>
-        public void RunTutorial(List<Unit.Visitor.Visitor> visitors)
+        public void RunTutorial(List<Visitor> visitors)
         {
             TutorialRunning = true;
             TutorialPanel.SetActive(true);
-            _visitorsMap = new Dictionary<int, Unit.Visitor.Visitor>();
+            _visitorsMap = new Dictionary<int, Visitor>();
             foreach (var visitor in visitors)
             {
                 _visitorsMap[visitor.VisitorId] = visitor;

@@ -27,8 +27,7 @@ namespace GameResources.Scripts.UI
         private ScoreNumAnimationController CreateAnimation()
         {
             var numAnimationGameObject = Instantiate(NumAnimation, transform);
-            var numAnimationController = numAnimationGameObject.GetComponent<ScoreNumAnimationController>();
-            return numAnimationController;
+            return numAnimationGameObject.GetComponent<ScoreNumAnimationController>();
         }
 
         public void ShowPosNum()

@@ -35,8 +35,7 @@ namespace GameResources.Scripts.GameCharacter.ScriptableObjects
 
         private int GetRandomIndex()
         {
-            var i = Random.Range(0, _quotes.Count);
-            return i;
+            return Random.Range(0, _quotes.Count);
         }
 
         /// <summary>

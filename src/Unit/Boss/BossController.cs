@@ -87,7 +87,7 @@ namespace GameResources.Scripts.Unit.Boss
         {
             // The order of this list decides which boss spawns when several qualify at the same
             // time.
-            Bosses = Resources.LoadAll<global::GameResources.Scripts.Unit.Boss.Boss>("Bosses").ToList();
+            Bosses = Resources.LoadAll<Boss>("Bosses").ToList();
         }
 
         /// <summary>

@@ -85,8 +85,7 @@ namespace GameResources.Scripts.Unit.Player
 
         public void Localize()
         {
-            var bubbleSprite = LocalizationManager.Instance.LoadAndGetLocalizedSingleSprite(GetHeroDispleasureBubblePath());
-            Bubble.sprite = bubbleSprite;
+            Bubble.sprite = LocalizationManager.Instance.LoadAndGetLocalizedSingleSprite(GetHeroDispleasureBubblePath());
         }
 
         private string GetHeroDispleasureBubblePath()
@@ -95,8 +94,7 @@ namespace GameResources.Scripts.Unit.Player
             // name of the current language.
             var heroDir = System.IO.Path.Combine(DravezaPaths.LocalizedSprites, "Hero");
             var languageDir = System.IO.Path.Combine(heroDir, LocalizationManager.Instance.CurrentLanguage.ToString());
-            var spriteFileName = System.IO.Path.Combine(languageDir, "mamaev");
-            return spriteFileName;
+            return System.IO.Path.Combine(languageDir, "mamaev");
         }
 
         /// <summary>

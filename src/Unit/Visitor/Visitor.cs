@@ -41,7 +41,7 @@ namespace GameResources.Scripts.Unit.Visitor
         [Space, Header("Animation")] public SkeletonGraphic SkeletonGraphic;
 
         [Header("Character")]
-        [SerializeField] private GameCharacter.ScriptableObjects.Character _character;
+        [SerializeField] private Character _character;
 
         private SpriteRenderer _posSpriteRenderer;
         private SpriteRenderer _negSpriteRenderer;
@@ -71,7 +71,7 @@ namespace GameResources.Scripts.Unit.Visitor
         private string _getHit = "hit";
         private string _tell = "tell";
 
-        public GameCharacter.ScriptableObjects.Character Character
+        public Character Character
         {
             get { return _character; }
             // The Spine component is created only the first time. Later characters reuse it, and
