@@ -80,8 +80,8 @@ namespace GameResources.Scripts.Ads
         /// </summary>
         public void RollForSkippableAd()
         {
-            var pos = Random.Range(0, 100);
-            if (pos % 2 == 0)
+            var roll = Random.Range(0, 100);
+            if (roll % 2 == 0)
             {
                 ShowSkippableAd();
             }

@@ -12,10 +12,10 @@ namespace GameResources.Scripts.Game.Save
         /// </summary>
         private Save CreateAndGetSave()
         {
-            var score = Object.FindObjectOfType<PlayerScore>();
+            var playerScore = Object.FindObjectOfType<PlayerScore>();
             return new Save
             {
-                Score = score.GetBestScore(),
+                Score = playerScore.GetBestScore(),
                 IsFirstLaunch = false
             };
         }

@@ -18,8 +18,8 @@ namespace GameResources.Scripts.UI
         public SimpleHealthBar SimpleHealthBar;
 
         private float _currentHealth;
-        private float _currentTime;
-        private float _currentSecForReduceInterval;
+        private float _reduceTimer;
+        private float _reduceValueIncreaseTimer;
         private bool _gameOver;
         
         [SerializeField]
@@ -60,20 +60,20 @@ namespace GameResources.Scripts.UI
         {
             if (_gameOver || _paused) return;
 
-            _currentTime += Time.deltaTime;
-            _currentSecForReduceInterval += Time.deltaTime;
+            _reduceTimer += Time.deltaTime;
+            _reduceValueIncreaseTimer += Time.deltaTime;
 
-            if (_currentTime >= Interval)
+            if (_reduceTimer >= Interval)
             {
                 // Resetting to 0 drops the frame's overshoot, so each tick lands slightly after
                 // its nominal time.
-                _currentTime = 0;
+                _reduceTimer = 0;
                 ReduceHealth();
             }
 
-            if (_currentSecForReduceInterval >= IncreaseEverySeconds)
+            if (_reduceValueIncreaseTimer >= IncreaseEverySeconds)
             {
-                _currentSecForReduceInterval = 0;
+                _reduceValueIncreaseTimer = 0;
                 _currentReduceValue += ReduceValueIncrease;
             }
         }

@@ -173,8 +173,8 @@ namespace GameResources.Scripts.Unit.Visitor
                 SendQuoteTypeToGameManager(quote.QuoteType);
 
                 yield return new WaitForSeconds(_settings.SayTime);
-                // If the visitor was hit while speaking, the quote is left for OnHitEvent to score
-                // and clear.
+                // If the visitor was hit while speaking, the quote is left for OnHeroHitFinished to
+                // score and clear.
                 if (_visitorState != VisitorState.GettingHit)
                 {
                     _currentQuote = null;
@@ -286,7 +286,7 @@ namespace GameResources.Scripts.Unit.Visitor
                 PlayHitAnimation();
                 SendQuoteTypeToGameManager(QuoteType.None);
                 // Subscribed per hit and removed in the handler, so each hit scores exactly once.
-                _hero.HitFinishedEvent += OnHitEvent;
+                _hero.HitFinishedEvent += OnHeroHitFinished;
                 if (ExplosionEffectManager != null)
                 {
                     ExplosionEffectManager.Play();
@@ -299,9 +299,9 @@ namespace GameResources.Scripts.Unit.Visitor
             }
         }
 
-        private void OnHitEvent()
+        private void OnHeroHitFinished()
         {
-            _hero.HitFinishedEvent -= OnHitEvent;
+            _hero.HitFinishedEvent -= OnHeroHitFinished;
             
             PlayParticles();
             if (GetHitEvent != null)

@@ -76,15 +76,15 @@ namespace GameResources.Scripts.Unit.Visitor
         /// A second call while visitors are already up restarts talk loops instead of appearing
         /// again.
         /// </summary>
-        public void VisitorsAppear(bool interactable = false, bool canStartAfterAppeare = true)
+        public void VisitorsAppear(bool interactable = false, bool canStartAfterAppear = true)
         {
             if (!_visitorsAppeared)
             {
                 foreach (var visitor in _visitors)
                 {
-                    if (!visitor.CanStart.Equals(canStartAfterAppeare))
+                    if (!visitor.CanStart.Equals(canStartAfterAppear))
                     {
-                        visitor.CanStart = canStartAfterAppeare;
+                        visitor.CanStart = canStartAfterAppear;
                     }
 
                     visitor.Appear();

@@ -103,14 +103,14 @@ namespace GameResources.Scripts.Unit.Player.Controllers
             SetHitAnimation();
         }
 
-        public void SetHitAnimation(int trackEntry = 0, bool loop = false)
+        public void SetHitAnimation(int trackIndex = 0, bool loop = false)
         {
-            SetAnimation(trackEntry, Hit, loop);
+            SetAnimation(trackIndex, Hit, loop);
         }
 
-        public void SetRunAnimation(int trackEntry = 0, bool loop = false)
+        public void SetRunAnimation(int trackIndex = 0, bool loop = false)
         {
-            SetAnimation(trackEntry, Run, loop);
+            SetAnimation(trackIndex, Run, loop);
         }
 
         /// <summary>
@@ -167,12 +167,11 @@ namespace GameResources.Scripts.Unit.Player.Controllers
         }
 
         /// <summary>
-        /// The parameter is named left, but callers pass HitInfo.FlipRight. The value goes straight
-        /// to Skeleton.FlipX.
+        /// Callers pass HitInfo.FlipRight. The value goes straight to Skeleton.FlipX.
         /// </summary>
-        public void FlipX(bool left)
+        public void FlipX(bool flip)
         {
-            SkeletonGraphic.Skeleton.FlipX = left;
+            SkeletonGraphic.Skeleton.FlipX = flip;
         }
 
         public void Enable()

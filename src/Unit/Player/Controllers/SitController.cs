@@ -32,16 +32,16 @@ namespace GameResources.Scripts.Unit.Player.Controllers
             _hitAnimations = new[] {Hit1, Hit2, Hit3};
         }
 
-        public void SetDrinkAnimation(int trackEntry = 0, bool loop = false)
+        public void SetDrinkAnimation(int trackIndex = 0, bool loop = false)
         {
-            SetAnimation(trackEntry, Drink, loop);
+            SetAnimation(trackIndex, Drink, loop);
         }
 
-        public void SetRandomHitAnimation(int trackEntry = 0, bool loop = false)
+        public void SetRandomHitAnimation(int trackIndex = 0, bool loop = false)
         {
             // Random.Range with ints excludes the upper bound, so the index stays in 0..2.
             var animationName = _hitAnimations[Random.Range(0, _hitAnimations.Length)];
-            SetAnimation(trackEntry, animationName, loop);
+            SetAnimation(trackIndex, animationName, loop);
         }
 
         protected override void OnComplete(TrackEntry trackEntry)

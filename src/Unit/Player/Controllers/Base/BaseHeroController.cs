@@ -19,9 +19,9 @@ namespace GameResources.Scripts.Unit.Player.Controllers.Base
         /// <summary>
         /// This replaces whatever is playing on the given track, with no queuing or crossfade.
         /// </summary>
-        public virtual void SetAnimation(int trackEntry, string animationName, bool loop = false)
+        public virtual void SetAnimation(int trackIndex, string animationName, bool loop = false)
         {
-            SkeletonGraphic.AnimationState.SetAnimation(trackEntry, animationName, loop);
+            SkeletonGraphic.AnimationState.SetAnimation(trackIndex, animationName, loop);
         }
 
         protected virtual void OnComplete(TrackEntry trackEntry)
