@@ -24,7 +24,7 @@ namespace Tests
         private static bool Playing(string path) => Find(path).GetComponent<AudioSource>().isPlaying;
 
         [Fact]
-        public void J01_SplashShowsEachStepThenOpensTheMenu()
+        public void SplashShowsEachStepThenOpensTheMenu()
         {
             using var game = new GameScene();
             var image = Find("Canvas/Splash/SplashImage").GetComponent<Image>();
@@ -38,7 +38,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J02_RussianSystemLanguageLocalizesTextsAndSprites()
+        public void RussianSystemLanguageLocalizesTextsAndSprites()
         {
             using var game = new GameScene(culture: "ru-RU");
             Assert.Same(Resources.Load<Sprite>("Localization/SplashScreens/Russian/logo"), Find("Canvas/Splash/SplashImage").GetComponent<Image>().sprite);
@@ -51,7 +51,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J03_SaveGivesBestScoreAndIsWrittenAtGameOver()
+        public void SaveGivesBestScoreAndIsWrittenAtGameOver()
         {
             using var game = new GameScene(Returning);
             Assert.False(Get<GameManager>().IsFirstLaunch);
@@ -62,7 +62,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J04_VisitorsGetDistinctCharactersAndNewOnesAfterTheMenu()
+        public void VisitorsGetDistinctCharactersAndNewOnesAfterTheMenu()
         {
             using var game = new GameScene(Returning);
             var visitors = Enumerable.Range(1, 4).Select(Visitor).ToList();
@@ -80,7 +80,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J05_PlayBringsTheVisitorsAndStartsTheBar()
+        public void PlayBringsTheVisitorsAndStartsTheBar()
         {
             using var game = new GameScene(Returning);
             game.Wait(10);
@@ -94,7 +94,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J06_TutorialLeadsThroughBothStepsWithoutScoring()
+        public void TutorialLeadsThroughBothStepsWithoutScoring()
         {
             using var game = new GameScene();
             game.Play();
@@ -114,7 +114,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J07_VisitorsTalkForSayTimeAndTheFirstQuoteIsNegative()
+        public void VisitorsTalkForSayTimeAndTheFirstQuoteIsNegative()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -132,7 +132,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J08_HittingAGrumblerScoresAndTheHeroComesBack()
+        public void HittingAGrumblerScoresAndTheHeroComesBack()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -149,7 +149,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J09_EmptyBarEndsTheGame()
+        public void EmptyBarEndsTheGame()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -162,7 +162,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J10_ANewRecordSwitchesTheLabelAndCelebrates()
+        public void ANewRecordSwitchesTheLabelAndCelebrates()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -175,7 +175,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J11_TheBossComesAtItsScoreAndDiesAfterItsHits()
+        public void TheBossComesAtItsScoreAndDiesAfterItsHits()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -202,7 +202,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J12_AfterTheBossTheDanceIsInterruptedAndTheInterrupterGivesThePrize()
+        public void AfterTheBossTheDanceIsInterruptedAndTheInterrupterGivesThePrize()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -230,7 +230,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J13_PauseFreezesTheBarTalkAndAnimations()
+        public void PauseFreezesTheBarTalkAndAnimations()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -253,7 +253,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J14_TheAdContinuesTheGameOnceWithNewCharacters()
+        public void TheAdContinuesTheGameOnceWithNewCharacters()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -276,7 +276,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J15_TheMenuButtonResetsTheGameAndPlayStartsANewOne()
+        public void TheMenuButtonResetsTheGameAndPlayStartsANewOne()
         {
             using var game = new GameScene(Returning);
             game.Play();
@@ -302,7 +302,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J16_PrivacyHandsThePolicyUrlToThePlatform()
+        public void PrivacyHandsThePolicyUrlToThePlatform()
         {
             using var game = new GameScene();
             game.Wait(4.1);
@@ -311,7 +311,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J17_MusicAndRandomSoundsPlay()
+        public void MusicAndRandomSoundsPlay()
         {
             using var game = new GameScene(Returning);
             Assert.True(Playing("Audio/GameMusic"));
@@ -329,7 +329,7 @@ namespace Tests
         }
 
         [Fact]
-        public void J18_BoolChangerLetsABlinkPlayAgain()
+        public void BoolChangerLetsABlinkPlayAgain()
         {
             using var game = new GameScene(Returning);
             var blink = Find("Canvas/Bar/PositiveBlink").GetComponent<Animator>();
